@@ -1,4 +1,5 @@
 using PluginBase.Interfaces;
+using PluginBase.Models;
 
 namespace PluginBase
 {
@@ -14,6 +15,8 @@ namespace PluginBase
         public int Order { get; set; }
 
         public IEntity[] Entities { get; set; }
+
+        public JobParameters Parameters { get; } = new JobParameters();
 
         /// <summary>
         /// Entities is not set here and stays null until assigned.
