@@ -138,9 +138,9 @@ namespace PluginBase
             }
             catch(Exception e)
             {
-                // trx is null if BeginTransaction itself threw, in which case this rollback would
-                // raise NullReferenceException.
-                trx.Rollback();
+                // trx is null if BeginTransaction itself threw; nothing was inserted either way.
+                trx?.Rollback();
+                NumInserted = 0;
                 AddError($"Insert {Name} - {e}");
                 ok = false;
             }

@@ -33,7 +33,7 @@ namespace PluginBase
 
         public async Task<string> CallWebApi(string httpVerb, string action, object obj)
         {
-            // A new client is created per call and is not disposed here.
+            // A new client is created per call and disposed with its response.
             var client = new HttpClient();
             client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
 
@@ -48,9 +48,11 @@ namespace PluginBase
             }
             // The body is returned regardless of the HTTP status code; callers must inspect the
             // content themselves.
-            var response = await client.SendAsync(request);
-
-            return await response.Content.ReadAsStringAsync();
+            using (client)
+            using (var response = await client.SendAsync(request))
+            {
+                return await response.Content.ReadAsStringAsync();
+            }
         }
     }
 }
