@@ -14,7 +14,7 @@ namespace PluginBase
         /// <summary>
         /// Static lock, shared by every bag instance.
         /// </summary>
-        private static readonly object concurrence = new object();
+        private static readonly object _lock = new object();
 
         public DataBag()
         {
@@ -44,7 +44,7 @@ namespace PluginBase
 
         public void Set<T>(string key, T value)
         {
-            lock (concurrence)
+            lock (_lock)
             {
                 // The first Set for a key creates its array; later calls append, so duplicates are
                 // kept.
